@@ -1,0 +1,18 @@
+// The connector's start: calls testLib's three jobs through edge-js and prints each result as JSON.
+// Usage: node example.js IP PORT
+const edge = require('edge-js');
+const path = require('path');
+
+const job = methodName => edge.func({
+  assemblyFile: path.join(__dirname, 'testLib/bin/Debug/net48/testLib.dll'),
+  typeName: 'TestLibrary.Startup',
+  methodName
+});
+module.exports = job;
+
+if (require.main === module) {
+  const input = { IP: process.argv[2], Port: process.argv[3] };
+  for (const methodName of ['Connect_Net', 'GetGeneralLogData', 'GetAllUserInfo']) {
+    console.log(methodName, JSON.stringify(job(methodName)(input, true)));
+  }
+}
