@@ -20,7 +20,7 @@ async function freePort() {
   return String(port);
 }
 
-// starts the terminal stand-in, in a process of its own, on these records
+// starts the terminal stand-in on these records, in a process of its own: a job blocks this one
 async function terminal(t, records) {
   const file = path.join(folder, t.name);
   fs.writeFileSync(file, records.map(fields => fields.join('\t') + '\n').join(''));
