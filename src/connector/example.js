@@ -1,4 +1,4 @@
-// The connector's start: calls testLib's three jobs through edge-js and prints each result as JSON.
+// The connector's start: prints the result of each of testLib's jobs as JSON.
 // Usage: node example.js IP PORT
 const edge = require('edge-js');
 const path = require('path');

@@ -12,7 +12,7 @@ namespace zkemkeeper
     {
         private string sIP;
         private int iPort;
-        private int iLastError;//the error code of the last connection, 0 when it succeeded
+        private int iLastError;//error code of the last connection, or 0
         private Queue<string[]> logs;//attendance records read to the memory
         private Queue<string[]> users;//users read to the memory
 
