@@ -1,4 +1,4 @@
-// Tests of testLib's jobs through edge-js, as the connector joins them, against the terminal stand-in.
+// Tests of testLib's jobs through edge-js against the terminal stand-in.
 const test = require('node:test');
 const assert = require('node:assert');
 const { spawn } = require('child_process');
@@ -64,5 +64,7 @@ test('GetGeneralLogData from a terminal with no attendance records', async t => 
 test('an unreachable terminal gives the error code of its connection', async () => {
   const input = { IP: '127.0.0.1', Port: await freePort() };
   assert.match(job('Connect_Net')(input, true), /^Unable to connect the device,ErrorCode=[1-9]\d*$/);
-  assert.match(job('GetGeneralLogData')(input, true)[0], /^Reading data from terminal failed,ErrorCode: [1-9]\d*Error$/);
+  for (const methodName of ['GetGeneralLogData', 'GetAllUserInfo']) {
+    assert.match(job(methodName)(input, true)[0], /^Reading data from terminal failed,ErrorCode: [1-9]\d*Error$/);
+  }
 });

@@ -137,7 +137,12 @@ namespace TestLibrary
 
 
             axCZKEM1.EnableDevice(iMachineNumber, false);//disable the device
-            axCZKEM1.ReadAllUserID(iMachineNumber);//read all the user information to the memory
+            if (!axCZKEM1.ReadAllUserID(iMachineNumber))//read all the user information to the memory
+            {
+                int idwErrorCode = 0;
+                axCZKEM1.GetLastError(ref idwErrorCode);
+                message = "Reading data from terminal failed,ErrorCode: " + idwErrorCode.ToString() + "Error";
+            }
             while (axCZKEM1.SSR_GetAllUserInfo(iMachineNumber, out sEnrollNumber, out sName, out sPassword, out iPrivilege, out bEnabled))//get all the users' information from the memory
             {
                 Dictionary<string, string> dic = new Dictionary<string, string>();
@@ -150,6 +155,10 @@ namespace TestLibrary
                 items.Add(dic);
             }
             axCZKEM1.EnableDevice(iMachineNumber, true);//enable the device
+            if (message != "")
+            {
+                return new string[] { message };
+            }
             return items;
 
         }
