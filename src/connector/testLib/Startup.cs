@@ -58,8 +58,6 @@ namespace TestLibrary
             int idwSecond = 0;
             int idwWorkcode = 0;
 
-            int iGLCount = 0;
-            int iIndex = 0;
             List<Dictionary<string, string>> items = new List<Dictionary<string, string>>();
 
 
@@ -74,7 +72,6 @@ namespace TestLibrary
                             out idwInOutMode, out idwYear, out idwMonth, out idwDay, out idwHour, out idwMinute, out idwSecond, ref idwWorkcode))
                 //get records from the memory
                 {
-                    iGLCount++;
                     Dictionary<string, string> dic = new Dictionary<string, string>();
 
                     dic.Add("sdwEnrollNumber", sdwEnrollNumber);
@@ -84,7 +81,6 @@ namespace TestLibrary
                         idwHour.ToString() + ":" + idwMinute.ToString() + ":" + idwSecond.ToString());
                     dic.Add("idwWorkcode", idwWorkcode.ToString());
                     items.Add(dic);
-                    iIndex++;
                 }
             }
             else
