@@ -109,7 +109,7 @@ namespace TestLibrary
 
         }
 
-        //获取所体用户信息
+        //获取所有用户信息
         public async Task<object> GetAllUserInfo(dynamic input)
         {
             string message = "";
