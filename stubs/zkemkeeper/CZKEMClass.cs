@@ -75,10 +75,10 @@ namespace zkemkeeper
             return logs.Count > 0;
         }
 
-        public bool SSR_GetGeneralLogData(int dwMachineNumber, out string dwEnrollNumber, out int dwVerifyMode, out int dwInOutMode,
+        public bool SSR_GetGeneralLogData(int dwMachineNumber, out string sEnrollNumber, out int dwVerifyMode, out int dwInOutMode,
             out int dwYear, out int dwMonth, out int dwDay, out int dwHour, out int dwMinute, out int dwSecond, ref int dwWorkCode)
         {
-            dwEnrollNumber = "";
+            sEnrollNumber = "";
             dwVerifyMode = dwInOutMode = dwYear = dwMonth = dwDay = dwHour = dwMinute = dwSecond = 0;
             if (logs.Count == 0)
             {
@@ -86,7 +86,7 @@ namespace zkemkeeper
             }
             string[] fields = logs.Dequeue();
             DateTime time = DateTime.Parse(fields[3] + " " + fields[4], CultureInfo.InvariantCulture);
-            dwEnrollNumber = fields[0];
+            sEnrollNumber = fields[0];
             dwVerifyMode = int.Parse(fields[1]);
             dwInOutMode = int.Parse(fields[2]);
             dwYear = time.Year;
@@ -106,9 +106,9 @@ namespace zkemkeeper
             return iLastError == 0;
         }
 
-        public bool SSR_GetAllUserInfo(int dwMachineNumber, out string dwEnrollNumber, out string Name, out string Password, out int Privilege, out bool Enabled)
+        public bool SSR_GetAllUserInfo(int dwMachineNumber, out string sEnrollNumber, out string Name, out string Password, out int Privilege, out bool Enabled)
         {
-            dwEnrollNumber = Name = Password = "";
+            sEnrollNumber = Name = Password = "";
             Privilege = 0;
             Enabled = false;
             if (users.Count == 0)
@@ -116,7 +116,7 @@ namespace zkemkeeper
                 return false;
             }
             string[] fields = users.Dequeue();
-            dwEnrollNumber = fields[0];
+            sEnrollNumber = fields[0];
             Name = fields[1];
             Password = fields[2];
             Privilege = int.Parse(fields[3]);
